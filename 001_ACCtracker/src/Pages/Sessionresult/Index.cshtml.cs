@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.RazorPages;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.EntityFrameworkCore;
+using ACCtracker.Models.Tables;
+using ACCtracker.Data;
+
+namespace ACCtracker.Pages.Sessionresult
+{
+    /// <summary>
+    /// Detail page for one session with leaderboard, cars, drivers, timings and penalties.
+    /// </summary>
+    public class IndexModel : PageModel
+    {
+        public IndexModel()
+        {
+        }
+
+        public Session session{get;set;}
+
+        public List<Lap> laps{get;set;}
+
+        //views models
+        public Car carModel;
+        public Currentdriver currentdriverModel;
+        public Leaderboardline leaderboardlineModel;
+        public Session sessionModel;
+        public Sessionresult sessionResultModel;
+        public Timing timingModel;
+    
+        public async Task OnGetAsync(int sessionID)
+        {
+            //Getting the session from db
+            try
+            {
+                // FirstAsync throws when no session has this ID; the catch swallows it and an
+                // empty Session is shown instead.
+                this.session = await Context.readContext.Session
+                    .Where(s => s.ID == sessionID)
+                    .Include(s => s.sessionresult)
+                    .ThenInclude(sessionresult => sessionresult.leaderboardlines)
+                    .ThenInclude(leaderboardlines => leaderboardlines.car)
+                    .Include(s => s.sessionresult)
+                    .ThenInclude(sessionresult => sessionresult.leaderboardlines)
+                    .ThenInclude(leaderboardlines => leaderboardlines.car)
+                    .ThenInclude(car => car.drivers)
+                    .Include(s => s.sessionresult)
+                    .ThenInclude(sessionresult => sessionresult.leaderboardlines)
+                    .ThenInclude(leaderboardlines => leaderboardlines.currentdriver)
+                    .Include(s => s.sessionresult)
+                    .ThenInclude(sessionresult => sessionresult.leaderboardlines)
+                    .ThenInclude(leaderboardlines => leaderboardlines.timing)
+                    .Include(s => s.penalties)
+                    .Select(s => s).FirstAsync();
+            }
+            catch (Exception)
+            {
+                //nothing to do... I guess
+            }
+
+            //just in case the session var stays null
+            if (this.session == null)
+            {
+                // An empty Session keeps the view from dereferencing null.
+                this.session = new Session();
+            }
+            GC.Collect();
+        }
+    }
+}
