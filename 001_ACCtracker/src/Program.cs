@@ -110,11 +110,11 @@ namespace ACCtracker
             Context.feedContext = new ACCtrackerContext(host.Services.CreateScope().ServiceProvider.GetRequiredService<DbContextOptions<ACCtrackerContext>>());
             Context.readContext = new ACCtrackerContext(host.Services.CreateScope().ServiceProvider.GetRequiredService<DbContextOptions<ACCtrackerContext>>());
 
-            if (Program.ACCtrackerDBType == DBTypeMemory)
+            if (Program.ACCtrackerConnectionString.Contains("Mode=Memory"))
             {
-                // With Mode=Memory and Cache=Shared the SQLite database only lives while at least
-                // one connection stays open, so this connection is opened once and held for the
-                // process lifetime.
+                // Memory, and the fallback of an unknown or missing DBType: with Mode=Memory and
+                // Cache=Shared the SQLite database only lives while at least one connection stays
+                // open, so this connection is opened once and held for the process lifetime.
                 Context.feedContext.Database.OpenConnection();
             }
             // Migrate runs before any feed or page touches the database, so the schema exists
@@ -198,6 +198,8 @@ namespace ACCtracker
             // Optional and reloaded on change; values already copied into the static fields are
             // not refreshed.
             config.AddJsonFile(Path.Combine(myDocumentsPath, ACCtrackerSettingFileName), optional: true, reloadOnChange: true);
+            // Added again after the documents copy, so the command line still overrides both files.
+            config.AddCommandLine(args);
         })
             .ConfigureServices((context, services) =>
             {

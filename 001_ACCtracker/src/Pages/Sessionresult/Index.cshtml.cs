@@ -29,7 +29,7 @@ namespace ACCtracker.Pages.Sessionresult
         public Currentdriver currentdriverModel;
         public Leaderboardline leaderboardlineModel;
         public Session sessionModel;
-        public Sessionresult sessionResultModel;
+        public ACCtracker.Models.Tables.Sessionresult sessionResultModel;
         public Timing timingModel;
     
         public async Task OnGetAsync(int sessionID)
@@ -55,6 +55,7 @@ namespace ACCtracker.Pages.Sessionresult
                     .ThenInclude(sessionresult => sessionresult.leaderboardlines)
                     .ThenInclude(leaderboardlines => leaderboardlines.timing)
                     .Include(s => s.penalties)
+                    .Include(s => s.laps)
                     .Select(s => s).FirstAsync();
             }
             catch (Exception)
@@ -68,6 +69,7 @@ namespace ACCtracker.Pages.Sessionresult
                 // An empty Session keeps the view from dereferencing null.
                 this.session = new Session();
             }
+            this.laps = this.session.laps ?? new List<Lap>();
             GC.Collect();
         }
     }

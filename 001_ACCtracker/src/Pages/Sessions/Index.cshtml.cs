@@ -109,6 +109,7 @@ namespace ACCtracker.Pages.Sessions
                 {
                     // Only the displayed text is mapped through Tracks.get; the option value keeps
                     // the raw track name used for matching.
+                    track.Value = track.Text;
                     track.Text = Tracks.get(track.Text);
                 }
             
@@ -120,6 +121,7 @@ namespace ACCtracker.Pages.Sessions
                 foreach(var type in this.typeList)
                 {
                     // Same for session types: text is mapped, value stays raw.
+                    type.Value = type.Text;
                     type.Text = SessionTypes.get(type.Text);
                 }
 
