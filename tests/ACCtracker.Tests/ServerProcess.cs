@@ -49,9 +49,17 @@ namespace ACCtracker.Tests
             process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.Add(e.Data); };
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
-            WaitFor(() => Output.Contains("Server is up"), "the server to start");
-            // The line is printed just before the host starts listening.
-            WaitFor(() => CanConnect(new Uri(Url).Port), "the server to listen");
+            try
+            {
+                WaitFor(() => Output.Contains("Server is up"), "the server to start");
+                // The line is printed just before the host starts listening.
+                WaitFor(() => CanConnect(new Uri(Url).Port), "the server to listen");
+            }
+            catch (TimeoutException)
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public string Output
