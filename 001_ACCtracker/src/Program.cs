@@ -105,8 +105,9 @@ namespace ACCtracker
                 Console.WriteLine("Error reading Application Settings " + ex.Message);
             }
 
-            // Two separate contexts share one set of options: feedContext is used for writing and
-            // readContext by the pages, so reads and writes do not share a change tracker.
+            // Two separate contexts share one set of options: feedContext is used for writing; the
+            // pages get a context of their own per request, so reads and writes do not share a
+            // change tracker.
             Context.feedContext = new ACCtrackerContext(host.Services.CreateScope().ServiceProvider.GetRequiredService<DbContextOptions<ACCtrackerContext>>());
             Context.readContext = new ACCtrackerContext(host.Services.CreateScope().ServiceProvider.GetRequiredService<DbContextOptions<ACCtrackerContext>>());
 

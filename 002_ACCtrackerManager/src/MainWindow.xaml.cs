@@ -66,6 +66,8 @@ namespace ACCtrackerManager
         {
             jsonAppSettings = new JsonAppSettings(path);
             this.appSettings = jsonAppSettings.appSettings;
+            // Null when the file could not be read or parsed, and shutdown is then under way.
+            if (appSettings == null) return;
 
             String port = appSettings.Kestrel.Endpoints.Http.Url;
             HttpEndpointPort.Text = port.Substring(port.LastIndexOf(':') + 1, port.Length - port.LastIndexOf(':') - 1);
@@ -138,9 +140,9 @@ namespace ACCtrackerManager
             Process myProcess = new Process();
             try
             {
-                // DBType is taken from the radio buttons only here, just before saving; a file
-                // that said SqlServer is written back as Memory unless SQLite is checked.
-                appSettings.ACCtrackerSettings.DBType = SQLiteRB.IsChecked==true? DBTypeSQLite : DBTypeMemory;
+                // DBType is taken from the radio buttons only here, just before saving; with
+                // neither checked (a file that said SqlServer) the loaded value is kept.
+                appSettings.ACCtrackerSettings.DBType = SQLiteRB.IsChecked==true? DBTypeSQLite : MemoryRB.IsChecked==true? DBTypeMemory : appSettings.ACCtrackerSettings.DBType;
                 // The settings are always saved to the documents folder, never to the server
                 // folder, so the documents copy wins on the next start.
                 jsonAppSettings.saveSettings(Path.Combine(myDocumentsPath, ACCtrackerSettingFileName));

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
 using ACCtracker.Data;
 using ACCtracker.Models.Tables;
 using Microsoft.EntityFrameworkCore;
@@ -54,6 +56,43 @@ namespace ACCtracker.Tests
             Assert.Equal(new[] { 0, 1 }, session.penalties.Select(p => p.penaltyTYPE).OrderBy(t => t));
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, session.laps.Where(l => l.ACCcarId == 1001).Select(l => l.lapNumber).OrderBy(n => n));
             Assert.Equal(17, session.laps.Count);
+        }
+
+        /// <summary>The sample race, changed by edit, written as the game server writes it.</summary>
+        private static string EditedRace(Action<JsonNode> edit)
+        {
+            var race = JsonNode.Parse(File.ReadAllText(Path.Combine(ServerProcess.Stubs, "201108_190000_R.json"), Encoding.Unicode));
+            edit(race);
+            string path = Path.Combine(ServerProcess.NewTempDir(), "201108_190000_R.json");
+            File.WriteAllText(path, race.ToJsonString(), Encoding.Unicode);
+            return path;
+        }
+
+        [Fact]
+        public void A_penalty_for_a_car_off_the_leaderboard_is_stored_without_stopping_the_file()
+        {
+            FeedData.Feed(EditedRace(race =>
+            {
+                race["penalties"].AsArray().Add(JsonNode.Parse("{\"reason\":\"Cutting\",\"penalty\":\"DriveThrough\",\"penaltyValue\":3,\"violationInLap\":1,\"clearedInLap\":2,\"carId\":9999,\"driverIndex\":0}"));
+                race["post_race_penalties"].AsArray().Add(JsonNode.Parse("{\"reason\":\"Cutting\",\"penalty\":\"Disqualified\",\"penaltyValue\":0,\"violationInLap\":3,\"clearedInLap\":0,\"carId\":9999,\"driverIndex\":0}"));
+            }));
+
+            var session = Context.feedContext.Session.Include(s => s.penalties)
+                .Include(s => s.sessionresult).ThenInclude(r => r.leaderboardlines).Single();
+            Assert.Equal(4, session.penalties.Count);
+            Assert.Equal(2, session.sessionresult.leaderboardlines.Sum(l => l.penaltiesCounter));
+        }
+
+        [Fact]
+        public void A_session_that_cannot_be_saved_does_not_stop_the_next_files()
+        {
+            // Two servers that name a file alike break this unique index, as a constraint would.
+            Context.feedContext.Database.ExecuteSqlRaw("CREATE UNIQUE INDEX IX_Session_FileName ON Session (sessionJsonFileName)");
+            FeedData.Feed(Path.Combine(ServerProcess.Stubs, "201108_190000_R.json"));
+            FeedData.Feed(EditedRace(race => race["serverName"] = "Other server"));
+            FeedData.Feed(Path.Combine(ServerProcess.Stubs, "201108_180000_Q.json"));
+
+            Assert.Equal(new[] { "Q", "R" }, Context.feedContext.Session.AsNoTracking().Select(s => s.sessionType).OrderBy(t => t).ToArray());
         }
 
         [Fact]

@@ -64,6 +64,16 @@ namespace ACCtracker.Tests
         }
 
         [Fact]
+        public void Sessions_and_result_pages_loaded_at_the_same_time_all_show_their_data()
+        {
+            string raceId = ResultLinks(new ServerProcess.Visitor(server).Get("/Sessions?typeSelected=R")).Single();
+            string[] pages = Enumerable.Range(0, 16).AsParallel().WithDegreeOfParallelism(16)
+                .Select(n => server.Get(n % 2 == 0 ? "/Sessions" : "/Sessionresult?sessionID=" + raceId)).ToArray();
+            Assert.All(pages.Where((p, n) => n % 2 == 0), p => Assert.Equal(3, ResultLinks(p).Length));
+            Assert.All(pages.Where((p, n) => n % 2 == 1), p => Assert.Contains("Leaderboard", p));
+        }
+
+        [Fact]
         public void Result_page_shows_the_ranked_race()
         {
             string raceId = ResultLinks(new ServerProcess.Visitor(server).Get("/Sessions?typeSelected=R")).Single();

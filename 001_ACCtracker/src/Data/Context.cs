@@ -3,7 +3,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace ACCtracker.Data
 {
     /// <summary>
-    /// Shared contexts: feedContext serves the feeder, readContext serves reads.
+    /// Shared contexts: feedContext serves the feeder; the pages read through a context per request.
     /// </summary>
     public static class Context
     {

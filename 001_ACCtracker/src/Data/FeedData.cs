@@ -213,8 +213,9 @@ namespace ACCtracker.Data
                     };
                     session.penalties.Add(penalty);
 
-                    // First throws when a penalty names a car missing from the leaderboard, which
-                    // stops processing this file.
+                    // A penalty for a car missing from the leaderboard is stored but counted on no
+                    // line.
+                    if (!session.sessionresult.leaderboardlines.Any(l => l.car.ACCcarId == penalty.ACCcarId)) continue;
                     session.sessionresult.leaderboardlines.First(l => l.car.ACCcarId == penalty.ACCcarId).penaltiesCounter++;
                     if(penalty.penalty == "Disqualified")
                     {
@@ -239,6 +240,7 @@ namespace ACCtracker.Data
                     };
                     session.penalties.Add(postRacePenalty);
 
+                    if (!session.sessionresult.leaderboardlines.Any(l => l.car.ACCcarId == postRacePenalty.ACCcarId)) continue;
                     session.sessionresult.leaderboardlines.First(l => l.car.ACCcarId == postRacePenalty.ACCcarId).penaltiesCounter++;
                     if (postRacePenalty.penalty == "Disqualified")
                     {
@@ -259,7 +261,8 @@ namespace ACCtracker.Data
                 Boolean result = false;
                 i = 0;
                 // Up to ten save attempts one second apart; after the last failure the error
-                // message is printed.
+                // message is printed and the session is no longer tracked, so later files can
+                // still be saved.
                 while (result == false && (++i) <= 10)
                 {
                     try
@@ -268,7 +271,7 @@ namespace ACCtracker.Data
                         result = true;
                         Console.WriteLine("Added session " + session.serverName + " " + session.sessionType + " " + session.trackName + " " + session.sessionDate.ToString());
                     }
-                    catch (Exception e) { if (i == 10) { Console.WriteLine(e.Message); } else Thread.Sleep(1000); }
+                    catch (Exception e) { if (i == 10) { Console.WriteLine(e.Message); Context.feedContext.ChangeTracker.Clear(); } else Thread.Sleep(1000); }
                 }
             }
         }

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Text;
@@ -32,6 +33,7 @@ namespace ACCtrackerManager.Json
         {
             public string Default { get; set; }
             public string Microsoft { get; set; }
+            [JsonProperty("Microsoft.Hosting.Lifetime")]
             public string MicrosoftHostingLifetime { get; set; }
         }
 
@@ -63,7 +65,8 @@ namespace ACCtrackerManager.Json
             public string Brand { get; set; }
         }
 
-        public class Connectionstrings
+        // Each connection string is kept by name, so a save writes back what was loaded.
+        public class Connectionstrings : Dictionary<string, string>
         {
         }
 
@@ -96,8 +99,8 @@ namespace ACCtrackerManager.Json
                         // here rather than waiting for windows to close.
                         Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
                         Application.Current.Shutdown();
-                        // The constructor returns with appSettings left null, and the caller reads
-                        // it right after.
+                        // The constructor returns with appSettings left null, which the caller
+                        // checks right after.
                         return;
                     }
                     else
@@ -159,9 +162,9 @@ namespace ACCtrackerManager.Json
                     if (errorCount == 10)
                     {
                         MessageBox.Show(e.Message, "Exception error in JsonAppSetting", MessageBoxButton.OK);
-                        // The save fails without reaching the caller, so the server is started
-                        // with whatever file was there before.
-                        return;
+                        // The failure reaches the caller, so the server is not started with
+                        // whatever file was there before.
+                        throw;
                     }
                     else
                         Thread.Sleep(500);

@@ -16,8 +16,12 @@ namespace ACCtracker.Pages.Sessionresult
     /// </summary>
     public class IndexModel : PageModel
     {
-        public IndexModel()
+        // One context per request: a DbContext serves one operation at a time.
+        private readonly ACCtrackerContext context;
+
+        public IndexModel(ACCtrackerContext context)
         {
+            this.context = context;
         }
 
         public Session session{get;set;}
@@ -37,9 +41,9 @@ namespace ACCtracker.Pages.Sessionresult
             //Getting the session from db
             try
             {
-                // FirstAsync throws when no session has this ID; the catch swallows it and an
-                // empty Session is shown instead.
-                this.session = await Context.readContext.Session
+                // FirstAsync throws InvalidOperationException when no session has this ID; the
+                // catch swallows only that, and an empty Session is shown instead.
+                this.session = await context.Session
                     .Where(s => s.ID == sessionID)
                     .Include(s => s.sessionresult)
                     .ThenInclude(sessionresult => sessionresult.leaderboardlines)
@@ -58,7 +62,7 @@ namespace ACCtracker.Pages.Sessionresult
                     .Include(s => s.laps)
                     .Select(s => s).FirstAsync();
             }
-            catch (Exception)
+            catch (InvalidOperationException)
             {
                 //nothing to do... I guess
             }

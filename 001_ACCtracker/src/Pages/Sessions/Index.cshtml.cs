@@ -17,8 +17,12 @@ namespace ACCtracker.Pages.Sessions
     /// </summary>
     public class IndexModel : PageModel
     {
-        public IndexModel()
+        // One context per request: a DbContext serves one operation at a time.
+        private readonly ACCtrackerContext context;
+
+        public IndexModel(ACCtrackerContext context)
         {
+            this.context = context;
         }
 
         public List<Session> sessions;
@@ -91,16 +95,16 @@ namespace ACCtracker.Pages.Sessions
             {
                 // All sessions are loaded newest first; filtering by the selected values is left
                 // to the view.
-                sessions = await Context.readContext.Session.Include(session => session.sessionresult)
+                sessions = await context.Session.Include(session => session.sessionresult)
                 .OrderByDescending(s => s.sessionDate).ToListAsync();
 
                 //filters lists initialization
-                var fServerList = await Context.readContext.Session.OrderBy(s => s.serverName)
+                var fServerList = await context.Session.OrderBy(s => s.serverName)
                     .Select(s => s.serverName)
                     .Distinct().ToListAsync();
                 this.serversList = new SelectList(fServerList);
             
-                var fTrackList = await Context.readContext.Session.OrderBy(s => s.trackName)
+                var fTrackList = await context.Session.OrderBy(s => s.trackName)
                     .Select(s => s.trackName)
                     .Distinct().ToListAsync();
                 this.trackList = new SelectList(fTrackList);
@@ -113,7 +117,7 @@ namespace ACCtracker.Pages.Sessions
                     track.Text = Tracks.get(track.Text);
                 }
             
-                var fTypeList = await Context.readContext.Session.OrderBy(s => s.sessionType)
+                var fTypeList = await context.Session.OrderBy(s => s.sessionType)
                     .Select(s => s.sessionType)
                     .Distinct().ToListAsync();
                 this.typeList = new SelectList(fTypeList);
@@ -126,7 +130,7 @@ namespace ACCtracker.Pages.Sessions
                 }
 
                 List<string> dates = new List<string>();
-                var dateMaxParse = await Context.readContext.Session
+                var dateMaxParse = await context.Session
                     .Select(s => s.sessionDate.Date)
                     .Distinct().OrderByDescending(d => d).ToListAsync();
                 foreach(var date in dateMaxParse)
