@@ -105,11 +105,9 @@ namespace ACCtracker
                 Console.WriteLine("Error reading Application Settings " + ex.Message);
             }
 
-            // Two separate contexts share one set of options: feedContext is used for writing; the
-            // pages get a context of their own per request, so reads and writes do not share a
-            // change tracker.
+            // feedContext is used for writing; the pages get a context of their own per request
+            // with the same options, so reads and writes do not share a change tracker.
             Context.feedContext = new ACCtrackerContext(host.Services.CreateScope().ServiceProvider.GetRequiredService<DbContextOptions<ACCtrackerContext>>());
-            Context.readContext = new ACCtrackerContext(host.Services.CreateScope().ServiceProvider.GetRequiredService<DbContextOptions<ACCtrackerContext>>());
 
             if (Program.ACCtrackerConnectionString.Contains("Mode=Memory"))
             {

@@ -3,11 +3,10 @@ using Microsoft.Extensions.DependencyInjection;
 namespace ACCtracker.Data
 {
     /// <summary>
-    /// Shared contexts: feedContext serves the feeder; the pages read through a context per request.
+    /// Shared context: feedContext serves the feeder; the pages read through a context per request.
     /// </summary>
     public static class Context
     {
         public static ACCtrackerContext feedContext;
-        public static ACCtrackerContext readContext;
     }
 }
