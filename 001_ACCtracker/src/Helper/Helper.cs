@@ -1,7 +1,6 @@
 using ACCtracker.Models.Tables;
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Linq;
 
 namespace ACCtracker.Helper
@@ -30,7 +29,7 @@ namespace ACCtracker.Helper
             if (getSeconds)
             {
                 // The milliseconds part is left out when it is zero, so 83000 gives "83s".
-                return (time / 1000).ToString("###0").ToString() + (ms > 0 ? ms.ToString(":000") : "") + "s";
+                return (time / 1000).ToString("###0") + (ms > 0 ? ms.ToString(":000") : "") + "s";
             }
 
             return (d * 24 + h > 0 ? (d * 24 + h).ToString("#00h:") : "") + m.ToString("00") + s.ToString(":00") + ms.ToString(":000");
@@ -88,7 +87,7 @@ namespace ACCtracker.Helper
             // here.
             foreach (Leaderboardline line in session.sessionresult.leaderboardlines.Where(l => l.rankingStatus != RankingStatus.key("DSQ")).OrderBy(l => l.timing.bestLap))
             {
-                bestLaps.Insert(bestLaps.Count(), line.timing.bestLap);
+                bestLaps.Add(line.timing.bestLap);
             }
 
             foreach (Leaderboardline line in session.sessionresult.leaderboardlines.Where(l => l.rankingStatus != RankingStatus.key("DSQ")))
