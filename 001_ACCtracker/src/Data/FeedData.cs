@@ -1,7 +1,6 @@
 using ACCtracker.Helper;
 using ACCtracker.Json;
 using ACCtracker.Models.Tables;
-using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,7 +47,7 @@ namespace ACCtracker.Data
             string filename = System.IO.Path.GetFileName(path);
             JsonServerSession deserializedResult = new JsonServerSession(path);
             if (deserializedResult.session == null) return;
-            JsonServerSession.Session jSonSession = deserializedResult.session;
+            JsonServerSession.Session jsonSession = deserializedResult.session;
 
             DateTime sessionDate;
             // Expects a name whose first 13 characters are yyMMdd, one separator, then HHmmss, so
@@ -69,7 +68,7 @@ namespace ACCtracker.Data
                 {
                     // A session counts as a duplicate only when both file name and server name
                     // match.
-                    sessionCount = Context.feedContext.Session.Count(q => q.sessionJsonFileName.Equals(filename) && q.serverName.Equals(jSonSession.serverName));
+                    sessionCount = Context.feedContext.Session.Count(q => q.sessionJsonFileName.Equals(filename) && q.serverName.Equals(jsonSession.serverName));
                     success = true;
                 }
                 catch (Exception) { if (i == 10) { Console.WriteLine("An error occurred seeding the DB."); } else Thread.Sleep(1000); }
@@ -81,12 +80,12 @@ namespace ACCtracker.Data
                 {
                     sessionJsonFileName = filename,
                     sessionDate = sessionDate,
-                    sessionType = jSonSession.sessionType,
-                    trackName = jSonSession.trackName,
-                    sessionIndex = jSonSession.sessionIndex,
-                    raceWeekendIndex = jSonSession.raceWeekendIndex,
-                    metaData = jSonSession.metaData,
-                    serverName = jSonSession.serverName,
+                    sessionType = jsonSession.sessionType,
+                    trackName = jsonSession.trackName,
+                    sessionIndex = jsonSession.sessionIndex,
+                    raceWeekendIndex = jsonSession.raceWeekendIndex,
+                    metaData = jsonSession.metaData,
+                    serverName = jsonSession.serverName,
                     laps = new List<Lap>(),
                     penalties = new List<Penalty>()
                 };
@@ -123,14 +122,14 @@ namespace ACCtracker.Data
                     int driverIndex = 0;
                     // driverIndex numbers drivers from 0 in file order, matching the driverIndex
                     // carried on laps and penalties.
-                    foreach (JsonServerSession.Driver ACCdriver in jsonLine.car.drivers)
+                    foreach (JsonServerSession.Driver jsonDriver in jsonLine.car.drivers)
                     {
                         Driver driver = new Driver()
                         {
-                            firstName = ACCdriver.firstName,
-                            lastName = ACCdriver.lastName,
-                            shortName = ACCdriver.shortName,
-                            playerId = ACCdriver.playerId,
+                            firstName = jsonDriver.firstName,
+                            lastName = jsonDriver.lastName,
+                            shortName = jsonDriver.shortName,
+                            playerId = jsonDriver.playerId,
                             driverIndex = driverIndex++
                         };
 
