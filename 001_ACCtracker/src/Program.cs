@@ -130,7 +130,7 @@ namespace ACCtracker
             // handled as they arrive.
             feedCaller.Start();
 
-            //add all the .json already present in the ACCtracker sessionFiluDirs
+            //add all the .json already present in the ACCtracker sessionFilesDirs
             foreach (string sessionFilesDir in ACCtrackerSessionFilesDirs)
             {
                 // Folders that do not exist are skipped silently, both here and when adding
@@ -148,7 +148,7 @@ namespace ACCtracker
                 }
             }
 
-            //add a watcher on created json file in the ACCtracker sessionFiluDirs
+            //add a watcher on created json file in the ACCtracker sessionFilesDirs
             List<FileSystemWatcher> acctrackerFileWatcher = new List<FileSystemWatcher>();
 
             foreach (string sessionFilesDir in ACCtrackerSessionFilesDirs)
@@ -170,22 +170,18 @@ namespace ACCtracker
             // meanwhile.
             host.Run();
 
-            //sode event handlers
-            void OnCreated(object source, FileSystemEventArgs mi)
+            //file event handlers
+            void OnCreated(object source, FileSystemEventArgs e)
             {
-                using (var scope = host.Services.CreateScope())
+                try
                 {
-                    var service = scope.ServiceProvider;
-                    try
-                    {
-                        // Runs on a watcher thread and only enqueues the path; processing happens
-                        // on the feedCaller thread.
-                        Data.FeedData.jsonToProcess.Add(mi.FullPath);
-                    }
-                    catch (System.Exception)
-                    {
-                        System.Console.WriteLine("An error occurred seeding the DB.");
-                    }
+                    // Runs on a watcher thread and only enqueues the path; processing happens
+                    // on the feedCaller thread.
+                    Data.FeedData.jsonToProcess.Add(e.FullPath);
+                }
+                catch (System.Exception)
+                {
+                    System.Console.WriteLine("An error occurred seeding the DB.");
                 }
             }
         }
