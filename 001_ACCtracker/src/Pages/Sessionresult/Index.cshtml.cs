@@ -60,7 +60,7 @@ namespace ACCtracker.Pages.Sessionresult
                     .ThenInclude(leaderboardlines => leaderboardlines.timing)
                     .Include(s => s.penalties)
                     .Include(s => s.laps)
-                    .Select(s => s).FirstAsync();
+                    .FirstAsync();
             }
             catch (InvalidOperationException)
             {

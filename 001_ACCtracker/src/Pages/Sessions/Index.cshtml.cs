@@ -64,7 +64,7 @@ namespace ACCtracker.Pages.Sessions
         public SelectList typeList;
         
         /*
-        * Max date to retreive sessions
+        * Max date to retrieve sessions
         */
         [BindProperty(SupportsGet = true)]
         public string dateMaxSelected { get; set; }
@@ -146,7 +146,7 @@ namespace ACCtracker.Pages.Sessions
                 //nothing to do... I guess
             }
 
-            //just in case the seesions list stays null when state is "Send jsons" or things that could go wrong...
+            //just in case the sessions list stays null when state is "Send jsons" or things that could go wrong...
             if (sessions == null)
             {
                 sessions = new List<Session>();
